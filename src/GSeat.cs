@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class GSeat : GISeat
+{
+    public GSeat()
+        : base()
+    {
+
+    }
+}
