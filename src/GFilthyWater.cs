@@ -54,16 +54,17 @@ public class GFilthyWater : MonoBehaviour
 
         for (int i = 0; i < 5; i++)
         {
-            // Only i 0 and 1 change the offsets, so the later passes just repeat the last check.
+            // Checks the seats below and above, then the row above one column to the left and right
+            // (the row offset of i 1 stays).
             if (i == 0)
                 _row = row + 1;
             else if (i == 1)
                 _row = row - 1;
-            else if (i == 0)
+            else if (i == 2)
                 _column = column - 1;
-            else if (i == 0)
+            else if (i == 3)
                 _column = column + 1;
-            else if (i == 0)
+            else if (i == 4)
             {
                 _row = row - 1;
                 _column = column + 1;

@@ -68,12 +68,13 @@ public class GFlower : GIElement
 
     void FlowerBasketUpdate()
     {
-        // fBObj is cleared to null just above, so the next line dereferences null on every path.
+        // The spine of the last hit is replaced by a new one for the basket's new life.
         if (fBObj)
         {
             Destroy(fBObj, 0.0f);
             fBObj = null;
         }
+        fBObj = (GameObject)Instantiate(Resources.Load(GetSpineName(true), typeof(GameObject)), transform);
         fBObj.GetComponent<FlowerBasketControl>().element = this;
         gameObject.GetComponent<SpriteRenderer>().enabled = false;
 

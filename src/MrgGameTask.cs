@@ -410,10 +410,10 @@ public class MrgGameTask : MonoBehaviour
             return;
         }
         timeCount += Time.deltaTime;
-        // timeCount is never reset here, so after the first 0.07 seconds every frame moves the UI
-        // objects.
+        // The UI objects move one step every 0.07 seconds.
         if(timeCount > 0.07f)
         {
+            timeCount = 0;
             // Iterated backwards because moving an object may remove it from the list.
             for(int i = uiObjMoveList.Count - 1; i >= 0;i--)
             {

@@ -1,0 +1,4 @@
+/// <summary>
+/// Called when a panel closes.
+/// </summary>
+public delegate void CloseCallFun();
