@@ -25,9 +25,15 @@ public static partial class Jobs
     {
         output = new List<KeyValuePair<string, string>>();
         var set = new HashSet<string>(args);
+        var list = new List<string>(args);
         switch (job)
         {
             case "gameover": GameOver(set); break;
+            case "win": Win(list); break;
+            case "coinshop": CoinShop(list); break;
+            case "energy": Energy(list); break;
+            case "buyitem": BuyItem(list); break;
+            case "chest": Chest(list); break;
             default: throw new ArgumentException("unknown job " + job);
         }
         return output;
