@@ -222,6 +222,17 @@ public static class Host
         return piece.AddComponent<T>();
     }
 
+    public static GSeat Seat(int row, int column)
+    {
+        return pending.Find(go => go.name == "seatLayer").transform.Find("seat" + row + "_" + column).GetComponent<GSeat>();
+    }
+
+    /// <summary>The pieces on a seat, top first, by name.</summary>
+    public static string At(int row, int column)
+    {
+        return string.Join(",", MgrGame.Instance.elements[row][column].ConvertAll(e => e.name.Replace("(Clone)", "")));
+    }
+
     static void Hud()
     {
         GameObject canvas = Find("Canvas");

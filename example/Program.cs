@@ -34,6 +34,11 @@ public static partial class Jobs
             case "energy": Energy(list); break;
             case "buyitem": BuyItem(list); break;
             case "chest": Chest(list); break;
+            case "swap": Swap(list); break;
+            case "break": Break(list); break;
+            case "dwarf": Dwarf(list); break;
+            case "butterfly": Butterfly(list); break;
+            case "walls": Walls(list); break;
             default: throw new ArgumentException("unknown job " + job);
         }
         return output;

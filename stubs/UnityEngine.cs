@@ -12,7 +12,8 @@ namespace UnityEngine
 
     public class Object
     {
-        public string name;
+        string objectName;
+        public virtual string name { get { return objectName; } set { objectName = value; } }
         internal bool destroyed;
 
         public static bool operator ==(Object a, Object b)
@@ -143,6 +144,7 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
+        public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
         public Component GetComponent(string type) { return gameObject.GetComponent(type); }
         public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
