@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -39,6 +40,12 @@ public static partial class Jobs
             case "dwarf": Dwarf(list); break;
             case "butterfly": Butterfly(list); break;
             case "walls": Walls(list); break;
+            case "hud": Hud(list); break;
+            case "germs": GermsJob(list); break;
+            case "filth": Filth(list); break;
+            case "puddle": Puddle(list); break;
+            case "teeth": Teeth(list); break;
+            case "level": Level(list); break;
             default: throw new ArgumentException("unknown job " + job);
         }
         return output;

@@ -210,6 +210,8 @@ public class MouthSpineCtrl : MonoBehaviour {
 
     void ShineProcess()
     {
+        // The last growth step leaves the time scale at 0; the shine plays at normal speed.
+        toothAnim.state.TimeScale = 1f;
         toothAnim.state.ClearTracks();
         toothAnim.skeleton.SetToSetupPose();
         toothAnim.state.SetAnimation(0, "faguang", false);

@@ -49,6 +49,9 @@ namespace UnityEngine
             return copy;
         }
 
+        /// <summary>Stand-in only: how many live scripts of a type the scene holds.</summary>
+        public static int FindCount<T>() { return Engine.behaviours.FindAll(b => b is T && !b.destroyed).Count; }
+
         public static void Destroy(Object obj, float t = 0f)
         {
             if (obj == null) return;
