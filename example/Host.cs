@@ -104,11 +104,6 @@ public static class Host
         return string.Join(",", SaUIMgr.Current.GetComponent<AudioSource>().played.ConvertAll(c => c.name));
     }
 
-    public static int Int(string key, int fallback = 0)
-    {
-        return PlayerPrefs.GetInt(key, fallback);
-    }
-
     // ---- the level scene ----
 
     /// <summary>

@@ -132,7 +132,6 @@ public class SaUIMgr : MonoBehaviour
     {
         GameObject panel = Instantiate(prefab);
         panel.transform.SetParent(GameObject.Find("Canvas").transform, false);
-        PlayPoPSound();
         return panel;
     }
 }

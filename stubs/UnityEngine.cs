@@ -151,7 +151,6 @@ namespace UnityEngine
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
         public Component GetComponent(string type) { return gameObject.GetComponent(type); }
         public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
-        public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
     }
 
     public class Behaviour : Component
@@ -183,8 +182,6 @@ namespace UnityEngine
             Engine.invokes.Add(new Engine.Pending { owner = this, method = method, due = Time.time + time, seq = Engine.seq++ });
         }
         public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.owner == this); }
-        public void CancelInvoke(string method) { Engine.invokes.RemoveAll(i => i.owner == this && i.method == method); }
-        public bool IsInvoking(string method) { return Engine.invokes.Exists(i => i.owner == this && i.method == method); }
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             var c = new Coroutine { routine = routine, owner = this, wakeAt = Time.time };
@@ -192,8 +189,6 @@ namespace UnityEngine
             Engine.Resume(c);
             return c;
         }
-        public void StopAllCoroutines() { Engine.coroutines.RemoveAll(c => c.owner == this); }
-        public void SendMessage(string method, object value = null) { Engine.Send(gameObject, method, value); }
     }
 
     public class Transform : Component, IEnumerable
@@ -209,7 +204,6 @@ namespace UnityEngine
             get { return parentT == null ? localPosition : parentT.position + localPosition; }
             set { localPosition = parentT == null ? value : value - parentT.position; }
         }
-        public Vector3 eulerAngles { get { return localEulerAngles; } set { localEulerAngles = value; } }
         public Transform parent { get { return parentT; } set { SetParent(value, true); } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
@@ -289,11 +283,9 @@ namespace UnityEngine
 
     public static class Debug
     {
-        /// <summary>What the scripts logged; printed only when verbose is set.</summary>
+        /// <summary>What the scripts logged, kept rather than printed.</summary>
         public static List<string> logs = new List<string>();
-        public static bool verbose;
-        public static void Log(object message) { logs.Add("" + message); if (verbose) Console.WriteLine(message); }
-        public static void LogWarning(object message) { Log(message); }
+        public static void Log(object message) { logs.Add("" + message); }
         public static void LogError(object message) { Log("error: " + message); }
     }
 
@@ -303,12 +295,9 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue = 0) { return values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
         public static void SetInt(string key, int value) { values[key] = value; }
         public static float GetFloat(string key, float defaultValue = 0f) { return values.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
-        public static void SetFloat(string key, float value) { values[key] = value; }
         public static string GetString(string key, string defaultValue = "") { return values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
         public static void SetString(string key, string value) { values[key] = value; }
-        public static bool HasKey(string key) { return values.ContainsKey(key); }
         public static void DeleteAll() { values.Clear(); }
-        public static void Save() { }
     }
 
     public static class Resources
@@ -333,7 +322,6 @@ namespace UnityEngine
         public static void InitState(int seed) { rng = new System.Random(seed); }
         public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
         public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
-        public static float value { get { return (float)rng.NextDouble(); } }
     }
 
     /// <summary>
