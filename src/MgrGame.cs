@@ -446,6 +446,7 @@ public class MgrGame : MonoBehaviour
 
     void ShowWinPanel()
     {
+        // A cleared level earns at least one star; each score threshold reached adds one.
         int score = MrgGameTask.Instance.scoreProcess.score;
         int stars = 0;
         foreach (int need in SaUIMgr.Current.lBaseData.stars)
@@ -453,6 +454,8 @@ public class MgrGame : MonoBehaviour
             if (score >= need)
                 stars++;
         }
+        if (stars == 0)
+            stars = 1;
         OpenPanel(levelCompleteP).GetComponent<GameLogicPanel>().InitPanel(stars);
     }
 
