@@ -76,6 +76,11 @@ public static class Host
         return Make(name, prefabs);
     }
 
+    static ArtText Art(string path, GameObject parent)
+    {
+        return Make(path, parent, typeof(ArtText)).GetComponent<ArtText>();
+    }
+
     public static AudioClip Clip(string name)
     {
         return new AudioClip { name = name };
@@ -305,15 +310,15 @@ public static class Host
         }
         foreach (string part in new[] { "box2", "BoxTransitionPanel", "FreeCoinImage", "getCoinsPanel" })
             Make("BgPanel/MiddlePanel/" + part, panel).SetActive(part != "box2" && part != "getCoinsPanel");
-        logic.coinCountArtT = Make("BgPanel/coinCount", panel, typeof(ArtText)).GetComponent<ArtText>();
-        logic.strethCountArtT = Make("BgPanel/strethCount", panel, typeof(ArtText)).GetComponent<ArtText>();
-        logic.currentLevelArtT = Make("BgPanel/level", panel, typeof(ArtText)).GetComponent<ArtText>();
-        logic.currentStageArtT = Make("BgPanel/stage", panel, typeof(ArtText)).GetComponent<ArtText>();
-        logic.audioGetCoinsCountArtT = Make("BgPanel/MiddlePanel/getCoinsPanel/coins", panel, typeof(ArtText)).GetComponent<ArtText>();
-        logic.coinCountArtT2 = Make("VideoDismissPanel/coinCount", panel, typeof(ArtText)).GetComponent<ArtText>();
-        logic.strethCountArtT2 = Make("VideoDismissPanel/strethCount", panel, typeof(ArtText)).GetComponent<ArtText>();
-        logic.currentLevelArtT2 = Make("VideoDismissPanel/level", panel, typeof(ArtText)).GetComponent<ArtText>();
-        logic.currentStageArtT2 = Make("VideoDismissPanel/stage", panel, typeof(ArtText)).GetComponent<ArtText>();
+        logic.coinCountArtT = Art("BgPanel/coinCount", panel);
+        logic.strethCountArtT = Art("BgPanel/strethCount", panel);
+        logic.currentLevelArtT = Art("BgPanel/level", panel);
+        logic.currentStageArtT = Art("BgPanel/stage", panel);
+        logic.audioGetCoinsCountArtT = Art("BgPanel/MiddlePanel/getCoinsPanel/coins", panel);
+        logic.coinCountArtT2 = Art("VideoDismissPanel/coinCount", panel);
+        logic.strethCountArtT2 = Art("VideoDismissPanel/strethCount", panel);
+        logic.currentLevelArtT2 = Art("VideoDismissPanel/level", panel);
+        logic.currentStageArtT2 = Art("VideoDismissPanel/stage", panel);
         logic.uiClip = Clip("ui");
         logic.boxAniamton = Make("BgPanel/MiddlePanel/box", panel, typeof(SkeletonAnimation)).GetComponent<SkeletonAnimation>();
         return panel;
@@ -336,14 +341,14 @@ public static class Host
         Make("popBox/coinBgSp/coinIconSp", panel).transform.localPosition = new Vector3(0, 3, 0);
         for (int i = 0; i < 4; i++)
             Make("popBox/panel/contents/buy" + i + "/image", panel).transform.localPosition = new Vector3(0, -i, 0);
-        shop.button0CoinsText = Make("popBox/panel/contents/buy0/coins", panel, typeof(ArtText)).GetComponent<ArtText>();
-        shop.button0NeedMonyText = Make("popBox/panel/contents/buy0/money", panel, typeof(ArtText)).GetComponent<ArtText>();
-        shop.button1CoinsText = Make("popBox/panel/contents/buy1/coins", panel, typeof(ArtText)).GetComponent<ArtText>();
-        shop.button1NeedMonyText = Make("popBox/panel/contents/buy1/money", panel, typeof(ArtText)).GetComponent<ArtText>();
-        shop.button2CoinsText = Make("popBox/panel/contents/buy2/coins", panel, typeof(ArtText)).GetComponent<ArtText>();
-        shop.button2NeedMonyText = Make("popBox/panel/contents/buy2/money", panel, typeof(ArtText)).GetComponent<ArtText>();
-        shop.button3CoinsText = Make("popBox/panel/contents/buy3/coins", panel, typeof(ArtText)).GetComponent<ArtText>();
-        shop.button3NeedMonyText = Make("popBox/panel/contents/buy3/money", panel, typeof(ArtText)).GetComponent<ArtText>();
+        shop.button0CoinsText = Art("popBox/panel/contents/buy0/coins", panel);
+        shop.button0NeedMonyText = Art("popBox/panel/contents/buy0/money", panel);
+        shop.button1CoinsText = Art("popBox/panel/contents/buy1/coins", panel);
+        shop.button1NeedMonyText = Art("popBox/panel/contents/buy1/money", panel);
+        shop.button2CoinsText = Art("popBox/panel/contents/buy2/coins", panel);
+        shop.button2NeedMonyText = Art("popBox/panel/contents/buy2/money", panel);
+        shop.button3CoinsText = Art("popBox/panel/contents/buy3/coins", panel);
+        shop.button3NeedMonyText = Art("popBox/panel/contents/buy3/money", panel);
         shop.starAnimationPre = Prefab("coinFly");
         return panel;
     }
@@ -352,12 +357,12 @@ public static class Host
     {
         GameObject prefab = Prefab("BuyEnergyPanel");
         BuyEnergyPanel energy = prefab.AddComponent<BuyEnergyPanel>();
-        energy.needCoinText = Make("BuyItemBg/buttonLayoutPanel/coins/needCoins", prefab, typeof(ArtText)).GetComponent<ArtText>();
+        energy.needCoinText = Art("BuyItemBg/buttonLayoutPanel/coins/needCoins", prefab);
         energy.fullEnergyButton = Make("BuyItemBg/buttonLayoutPanel/coins", prefab);
         energy.watchButton = Make("BuyItemBg/buttonLayoutPanel/watch", prefab);
-        energy.currentenergyText = Make("commonTopUiPanel/commonBgLaout/energyBgSp/energyText", prefab, typeof(ArtText)).GetComponent<ArtText>();
+        energy.currentenergyText = Art("commonTopUiPanel/commonBgLaout/energyBgSp/energyText", prefab);
         Make("commonTopUiPanel/commonBgLaout/energyBgSp/energyIcon", prefab).transform.localPosition = new Vector3(0, 4, 0);
-        energy.currentTimeText = Make("BuyItemBg/info/time", prefab, typeof(ArtText)).GetComponent<ArtText>();
+        energy.currentTimeText = Art("BuyItemBg/info/time", prefab);
         energy.infoPannel = Make("BuyItemBg/info", prefab);
         energy.fullEnergyTip = Make("BuyItemBg/fullTip", prefab);
         energy.starAnimationPre = Prefab("heartFly");

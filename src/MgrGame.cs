@@ -239,10 +239,12 @@ public class MgrGame : MonoBehaviour
                 {
                     for (int c = column - 1; c <= column + 1; c++)
                     {
-                        if (GUtils.InBoard(r, c) && elements[r][c].Count > 0)
-                            AddHit(hits, elements[r][c][0]);
-                        if (GUtils.InBoard(r, c) && TileAt(r, c) != null)
-                            AddHit(hits, TileAt(r, c));
+                        if (!GUtils.InBoard(r, c) || elements[r][c].Count == 0)
+                            continue;
+                        AddHit(hits, elements[r][c][0]);
+                        GElement tile = TileAt(r, c);
+                        if (tile != null)
+                            AddHit(hits, tile);
                     }
                 }
             }
@@ -439,8 +441,7 @@ public class MgrGame : MonoBehaviour
         }
         else if (!task.isTimeCounter && task.totleCount == 0)
         {
-            GameState = LogicState.Lose;
-            OpenPanel(gameOverP);
+            PopAddCounter();
         }
     }
 
@@ -456,23 +457,16 @@ public class MgrGame : MonoBehaviour
         }
         if (stars == 0)
             stars = 1;
-        OpenPanel(levelCompleteP).GetComponent<GameLogicPanel>().InitPanel(stars);
-    }
-
-    GameObject OpenPanel(GameObject prefab)
-    {
-        GameObject panel = Instantiate(prefab);
-        panel.transform.SetParent(GameObject.Find("Canvas").transform, false);
-        return panel;
+        SaUIMgr.Current.OpenPanel(levelCompleteP).GetComponent<GameLogicPanel>().InitPanel(stars);
     }
 
     /// <summary>
-    /// The time ran out with goals open: the level is lost.
+    /// The time or the moves ran out with goals open: the level is lost.
     /// </summary>
     public void PopAddCounter()
     {
         GameState = LogicState.Lose;
-        OpenPanel(gameOverP);
+        SaUIMgr.Current.OpenPanel(gameOverP);
     }
 
     void AddGerm(int skin)

@@ -34,7 +34,7 @@ public class iTween
     public static Hashtable Hash(params object[] args)
     {
         var h = new Hashtable();
-        for (int i = 0; i + 1 < args.Length; i += 2) h[((string)args[i]).ToLowerInvariant()] = args[i + 1];
+        for (int i = 0; i + 1 < args.Length; i += 2) h[args[i]] = args[i + 1];
         return h;
     }
 
