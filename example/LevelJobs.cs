@@ -140,7 +140,8 @@ public static partial class Jobs
         Print("puddles left", Object.FindCount<GFilthyWater>());
     }
 
-    // teeth: a tooth goal of 10, grown ten times, then the shine
+    // teeth [quick]: a tooth goal of 10, grown ten times (quick: the fifth 0.05 s after the fourth),
+    // then the shine
     static void Teeth(List<string> a)
     {
         Host.Level(4, Host.Board);
@@ -151,7 +152,7 @@ public static partial class Jobs
         for (int i = 1; i <= 10; i++)
         {
             mouth.SetToothGrow();
-            Engine.Run(1.2f);
+            Engine.Run(a.Contains("quick") && i == 4 ? 0.05f : 1.2f);
             Print("grow " + i, state.GetCurrent(0).Animation.Name + " " + state.GetCurrent(0).TrackTime);
         }
         mouth.DoTeethShine();
@@ -187,10 +188,7 @@ public static partial class Jobs
         if (win == null)
             return;
         Engine.Run(3f);
-        int stars = 0;
-        foreach (string star in new[] { "StarImage1", "StarImage2", "StarImage3" })
-            stars += win.transform.Find("VideoDismissPanel/bgImage/StartsBgPanel/" + star).GetComponent<StarMoveAnimation>() != null ? 1 : 0;
-        Print("stars", stars);
+        Print("stars", StarsShown("Canvas/LevelCompleteCountPanel(Clone)/VideoDismissPanel/bgImage/"));
         Print("coins", PlayerPrefs.GetInt("keyCoins"));
         Print("teeth", MgrGame.Instance.mouthSpine.toothAnim.state.GetCurrent(0).Animation.Name);
     }

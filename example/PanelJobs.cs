@@ -15,6 +15,15 @@ public static partial class Jobs
         return Host.Find(path) != null;
     }
 
+    /// <summary>The star images of the win panel's layout that carry a StarMoveAnimation.</summary>
+    static int StarsShown(string layout)
+    {
+        int shown = 0;
+        for (int i = 1; i <= 3; i++)
+            shown += Host.Find(layout + "StartsBgPanel/StarImage" + i).GetComponent<StarMoveAnimation>() != null ? 1 : 0;
+        return shown;
+    }
+
     // win STARS [replay] [last] [video|inter|adsoff] [bonus] [twice] [next|close|done]
     static void Win(List<string> a)
     {
@@ -36,7 +45,7 @@ public static partial class Jobs
         Print("first play", UIUserDatasMgr.getIsFirstPlayLevel(1, a.Contains("last") ? 40 : 1));
         Print("max stage", PlayerPrefs.GetInt("keyMaxStage", 1));
         Engine.Run(3f);
-        Print("stars shown", Host.Find(layout + "StartsBgPanel/StarImage1").GetComponent<StarMoveAnimation>() != null ? stars : 0);
+        Print("stars shown", StarsShown(layout));
         Print("next", Shown(layout + "BottomPanel/NextButton"));
         Print("done", Shown(layout + "BottomPanel/DoneButton"));
         if (a.Contains("adsoff"))

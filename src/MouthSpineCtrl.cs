@@ -148,7 +148,7 @@ public class MouthSpineCtrl : MonoBehaviour {
 				int tilThStep = teethStep[nextIndex];
 				if(tilThStep == 4)
 				{
-					stepIndex += 1;
+					nextStepIndex += 1;
 				}
 				else if(tilThStep == 3)
 				{

@@ -96,6 +96,7 @@ public class LevelTests
         Assert.Equal("daiji 0", lines.Get("grow 10"));
         Assert.Equal("faguang", lines.Get("shine"));
         Assert.Equal("daiji", lines.Get("after the shine"));
+        Assert.Equal("shengzhang3 0.25", Jobs.Run("teeth", "quick").Get("grow 5"));
     }
 
     [Fact]

@@ -21,6 +21,7 @@ public class PanelTests
     public void ReplayPaysTenCoinsOnly()
     {
         var lines = Jobs.Run("win", "2", "replay", "close");
+        Assert.Equal("2", lines.Get("stars shown"));
         Assert.Equal("110", lines.Get("coins"));
         Assert.Equal("18", lines.Get("hearts"));
         Assert.Equal("true", lines.Get("next"));
