@@ -29,31 +29,53 @@ public static partial class Jobs
         Engine.Run(1f);
     }
 
-    // swap 3|4|bomb|bottle|zhenzi [blocked]
+    // swap 3|4|none|bomb [chain]|bottle [blocked|empty]|zhenzi [blocked]
     static void Swap(List<string> a)
     {
         string kind = a[0];
-        Host.Level(7, kind == "4" ? RunOfFour : kind == "bomb" ? RunBoard : Host.Rows("9:330123401", "5:0123_0123"));
+        string[] rows = kind == "4" ? RunOfFour : kind == "none" ? Host.Board : kind == "bomb" ? RunBoard
+            : Host.Rows("9:330123401", a.Contains("empty") ? "5:0123__123" : "5:0123_0123");
+        Host.Level(7, rows, false);
         GIElement piece = null;
+        GMeadow meadow = null;
         if (kind == "bottle" || kind == "zhenzi")
         {
             piece = kind == "bottle" ? (GIElement)Host.Piece<GDrinkBottle>(5, 4, "bottle") : Host.Piece<GZhenzi>(5, 4, "zhenzi");
             if (a.Contains("blocked"))
                 Host.Seat(5, 5).propSeat.SeatPass = GSeatPass.Up | GSeatPass.Down | GSeatPass.Right;
         }
-        Host.Play();
-        if (kind == "bomb")
-            MgrGame.Instance.elements[5][4][0].gElement.cBombIndex = 1;
-        if (piece != null || kind == "bomb")
+        if (a.Contains("chain"))
         {
+            meadow = Host.Piece<GMeadow>(7, 2, "meadow");
+            meadow.life = 2;
+            meadow.eleSprite = Host.Sprites("meadow", 3);
+        }
+        Host.Tiles(rows);
+        Host.Play();
+        if (a.Contains("chain"))
+        {
+            // A bomb in the run at (9,1), and one in its square at (8,1) whose square reaches row 7.
+            MgrGame.Instance.elements[9][1][0].gElement.cBombIndex = 1;
+            MgrGame.Instance.elements[8][1][0].gElement.cBombIndex = 1;
+            var row7 = new List<GIElement> { MgrGame.Instance.elements[7][0][0], MgrGame.Instance.elements[7][1][0], MgrGame.Instance.elements[7][2][0] };
+            Move(9, 2, GSeatPass.Up);
+            Print("broken on row 7", row7.FindAll(e => e == null).Count);
+            Print("meadow life", meadow.life);
+        }
+        else if (kind == "bomb")
+        {
+            MgrGame.Instance.elements[5][4][0].gElement.cBombIndex = 1;
             var around = new List<GIElement>();
             for (int r = 4; r <= 6; r++)
                 for (int c = 4; c <= 6; c++)
                     around.Add(MgrGame.Instance.elements[r][c][0]);
             Move(5, 4, GSeatPass.Right);
-            if (piece != null)
-                Print("piece", Pos(piece));
             Print("broken around (5,5)", around.FindAll(e => e == null).Count);
+        }
+        else if (piece != null)
+        {
+            Move(5, 4, GSeatPass.Right);
+            Print("piece", Pos(piece));
         }
         else
         {
@@ -76,11 +98,16 @@ public static partial class Jobs
         return empty;
     }
 
-    // break honey|box0|box1|meadow|wood|ice|peanut|zhenzi|basket|cutter: the piece beside the run
+    // break honey|box0|box1|meadow|wood|ice|peanut|zhenzi|cutter [LIFE]: the piece beside the run
     // of 3 at (9,0)-(9,2) (the meadow under (9,1)), then its life, goal and score
     static void Break(List<string> a)
     {
         string kind = a[0];
+        if (kind == "basket")
+        {
+            Basket();
+            return;
+        }
         int level = kind == "honey" ? 6 : kind == "box1" ? 8 : 7;
         string[] rows = Host.Rows("9:330123401", "8:1_3401234");
         Host.Level(level, rows, false);
@@ -103,12 +130,6 @@ public static partial class Jobs
                 box.life = 1;
                 piece = box;
                 break;
-            case "basket":
-                GFlower basket = Host.Piece<GFlower>(8, 1, "basket");
-                basket.eleSprite = Host.Sprites("basket", 3);
-                SpinePrefab("OtherElement/flowerBasket", typeof(FlowerBasketControl));
-                piece = basket;
-                break;
             case "cutter":
                 piece = Host.Piece<GGrassCutter>(8, 1, "cutter");
                 piece.gameObject.AddComponent<GTrGrassCutter>().capacity = 3;
@@ -119,7 +140,7 @@ public static partial class Jobs
             default:
                 GWoodIceSoil wis = Host.Piece<GWoodIceSoil>(8, 1, kind);
                 wis.type = kind == "wood" ? 0 : kind == "ice" ? 1 : 3;
-                wis.life = kind == "peanut" ? 4 : kind == "wood" ? 2 : 1;
+                wis.life = a.Count > 1 ? int.Parse(a[1]) : kind == "peanut" ? 4 : kind == "wood" ? 2 : 1;
                 wis.eleSprite = Host.Sprites(kind, 4);
                 wis.gameObject.AddComponent<ElementMoveCtrl>();
                 SpinePrefab("ElementSpine/GWoodIceSoil");
@@ -136,7 +157,6 @@ public static partial class Jobs
             Print("sprite shown", piece.GetComponent<SpriteRenderer>().enabled);
         if (piece is GMeadow m) Print("life", m.life);
         if (piece is GWoodIceSoil w) Print("life", w.life);
-        if (piece is GFlower f) Print("life", f.life + ", spine " + (f.fBObj != null && f.fBObj.GetComponent<FlowerBasketControl>().element == f));
         if (kind == "cutter")
         {
             Print("cutter progress", piece.GetComponent<GTrGrassCutter>().progress);
@@ -147,11 +167,35 @@ public static partial class Jobs
         Print("score", MrgGameTask.Instance.scoreProcess.score);
     }
 
-    // dwarf: a dwarf under a meadow under the tile at (9,1); the run of 3 breaks both
+    // break basket: a basket at (9,4) filled by runs beside it in three moves; its flowers break tiles
+    static void Basket()
+    {
+        string[] rows = Host.Rows("5:012300123", "6:234034340", "7:401102012", "8:123102234", "9:3412_4201");
+        Host.Level(7, rows);
+        GFlower basket = Host.Piece<GFlower>(9, 4, "basket");
+        basket.eleSprite = Host.Sprites("basket", 3);
+        SpinePrefab("OtherElement/flowerBasket", typeof(FlowerBasketControl));
+        SpinePrefab("BaseElementSpine/cFlower", typeof(CreateFlowerControl));
+        Host.Play();
+        Move(9, 2, GSeatPass.Right);
+        Print("life", basket.life + ", spine " + (basket.fBObj != null && basket.fBObj.GetComponent<FlowerBasketControl>().element == basket));
+        Move(9, 6, GSeatPass.Left);
+        Print("life", basket.life);
+        Print("move 6,4 Up", MgrGame.Instance.TouchMove(6, 4, GSeatPass.Up));
+        Engine.Run(0.45f);
+        Print("life", basket.life + ", flowers sent " + basket.createdFlower);
+        Print("tiles the flowers broke", CountEmpty());
+        Engine.Run(1f);
+        Print("empty seats", CountEmpty());
+        Print("moves left", MrgGameTask.Instance.totleCount);
+    }
+
+    // dwarf [LEVEL]: a dwarf under a meadow under the tile at (9,1); the run of 3 breaks both (level 4
+    // has a dwarf goal, level 7 none)
     static void Dwarf(List<string> a)
     {
         string[] rows = RunBoard;
-        Host.Level(4, rows, false);
+        Host.Level(a.Count > 0 ? int.Parse(a[0]) : 4, rows, false);
         GDwarf dwarf = Host.Piece<GDwarf>(9, 1, "dwarf");
         dwarf.dwarfFrom = new[] { Host.Seat(9, 1).transform };
         GMeadow meadow = Host.Piece<GMeadow>(9, 1, "meadow");
@@ -161,6 +205,7 @@ public static partial class Jobs
         Host.Play();
         Print("dwarfs", MgrGame.Instance.dwarfList.Count);
         MgrGame.Instance.TouchMove(9, 2, GSeatPass.Up);
+        Engine.Run(0.2f);
         Print("dwarfs after the move", MgrGame.Instance.dwarfList.Count);
         Print("goal counted", MrgGameTask.Instance.getTaskElementNumFlag[0]);
         Print("dwarf animation", dwarf.animatorCtrl.animationName);
@@ -170,7 +215,8 @@ public static partial class Jobs
         Print("icons flying", MrgGameTask.Instance.uiObjMoveList.Count);
         Print("goal shown", MrgGameTask.Instance.taskText1.GetComponent<UnityEngine.UI.Text>().text);
         Print("dwarf", dwarf == null ? "gone" : "there");
-        Print("tooth grown to", MgrGame.Instance.mouthSpine.toothAnim.state.GetCurrent(0).TrackTime);
+        Spine.TrackEntry tooth = MgrGame.Instance.mouthSpine.toothAnim.state.GetCurrent(0);
+        Print("tooth grown to", tooth == null ? "no tooth goal" : "" + tooth.TrackTime);
     }
 
     // butterfly: butterflies at (5,6) and (7,7), a new one at (6,8); two moves that vanish in other columns

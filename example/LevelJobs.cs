@@ -77,6 +77,7 @@ public static partial class Jobs
         Print("filth after 9 s", MgrGame.Instance.germFilthListInGame.Count);
         GameObject first = MgrGame.Instance.germListInGame[0].gameObject;
         MgrGame.Instance.TouchMove(9, 2, GSeatPass.Up);
+        Engine.Run(0.2f);
         Print("germs after the move", Germs());
         Print("puddles", MgrGame.Instance.germFilthWaterListInGame.Count);
         Engine.Run(1f);
@@ -162,10 +163,12 @@ public static partial class Jobs
         Print("after the shine", state.GetCurrent(0).Animation.Name);
     }
 
-    // level [lose]: level 2 (three tiles of colour 0 in 3 moves) won with one swap, or lost
+    // level [lose]: level 2 (three tiles of colour 0 in 3 moves) won with one swap, or lost by
+    // moving a drink bottle at (0,0) right, left and right
     static void Level(List<string> a)
     {
-        Host.Level(2, Host.Rows("8:120401234", "9:001123401"));
+        Host.Level(2, Host.Rows("0:_12340123", "8:120401234", "9:001123401"));
+        Host.Piece<GDrinkBottle>(0, 0, "bottle");
         PlayerPrefs.SetInt("keyCoins", 100);
         Host.Play();
         Print("moves", Counter());
@@ -173,7 +176,7 @@ public static partial class Jobs
         for (int i = 0; i < (a.Contains("lose") ? 3 : 1); i++)
         {
             if (a.Contains("lose"))
-                Move(0, 0, GSeatPass.Right);
+                Move(0, i % 2, i % 2 == 0 ? GSeatPass.Right : GSeatPass.Left);
             else
                 Move(9, 2, GSeatPass.Up);
         }

@@ -147,9 +147,8 @@ public class GDwarf : GIElement
 		rectTrans.anchoredPosition = uiPos;
 	
 		eleUi.GetComponent<ElememtUi> ().InitUiToothElementPic (collectPicIndex, collectIndex);
-		// taskIndex stays -1 when the dwarf belongs to neither goal, and getTaskElementNum would
-		// then be indexed with -1.
-		if (showTick && MrgGameTask.Instance.getTaskElementNum[taskIndex] < taskNeedNum)
+		// The tick shows only for a goal of the level; taskIndex stays -1 for neither.
+		if (showTick && taskIndex != -1 && MrgGameTask.Instance.getTaskElementNum[taskIndex] < taskNeedNum)
 			anType = 1;
 		else
 			anType = 0;

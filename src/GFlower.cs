@@ -85,13 +85,19 @@ public class GFlower : GIElement
         if (element != this)
             return;
         life++;
-        // Life caps at 3, and once a flower has been created a full basket goes back to 0.
+        // Life caps at 3; a basket that fills sends out its flowers once, and once a flower has
+        // been created a full basket goes back to 0.
         if (life > 3)
             life = 3;
         FlowerBasketUpdate();
         if (createdFlower && life == 3)
         {
             life = 0;
+        }
+        else if (life == 3)
+        {
+            createdFlower = true;
+            CreateFlower();
         }
         setElePic();
     }

@@ -138,10 +138,11 @@ public class GWoodIceSoil : GIElement {
         if (life == 0)
         {
             DeleteElement();
-            // Ice and peanut are hidden rather than given a clear spine.
+            // Ice and peanut are hidden rather than given a clear spine, then counted and removed.
             if (type == 1 || type == 3) //Ice    peanut 
             {
                 gameObject.GetComponent<SpriteRenderer>().enabled = false;
+                GUtils.ElementDestoryByVanish(element);
             }
             else
             {

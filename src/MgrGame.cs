@@ -30,6 +30,7 @@ public class MgrGame : MonoBehaviour
     [HideInInspector] public List<GITransfer> transferList = new List<GITransfer>();
     [HideInInspector] public GIElement exchangeTouch;
     [HideInInspector] public GIElement exchangeTo;
+    [HideInInspector] public GSeatPass exchangeDir;
     [HideInInspector] public List<GDwarf> dwarfList = new List<GDwarf>();
     [HideInInspector] public List<GButterfly> butterflyList = new List<GButterfly>();
     [HideInInspector] public int tutorialStatus;
@@ -167,8 +168,9 @@ public class MgrGame : MonoBehaviour
     }
 
     /// <summary>
-    /// The touch input: a drag from a seat in a direction. The top piece of the seat makes the move
-    /// when both it and the target seat have a piece that can be swapped.
+    /// The touch input: a drag from a seat in a direction. The top piece of the seat moves when the
+    /// target seat has a piece that can be swapped; a drink bottle also moves into a seat with none,
+    /// where its seat passes allow. Returns whether the piece changed seat.
     /// </summary>
     public bool TouchMove(int row, int column, GSeatPass dir)
     {
@@ -177,16 +179,21 @@ public class MgrGame : MonoBehaviour
         if (GameState != LogicState.Game || !bPaused || !GUtils.InBoard(cRow, cColumn) || seats[cRow][cColumn] == null)
             return false;
         List<GIElement> from = elements[row][column], to = elements[cRow][cColumn];
-        if (from.Count == 0 || to.Count == 0 || from[0].GetMoveElement() == null || to[0].GetMoveElement() == null)
+        if (from.Count == 0 || from[0].GetMoveElement() == null)
             return false;
         GIElement piece = from[0].GetMoveElement();
+        if (piece.milk == null && (to.Count == 0 || to[0].GetMoveElement() == null))
+            return false;
+        exchangeDir = dir;
         piece.TouchMoveProcess(piece, dir, cRow, cColumn);
-        return true;
+        return piece.row == cRow && piece.column == cColumn;
     }
 
     /// <summary>
-    /// Resolves a move: runs of three or more tiles break, then the transfer pass (transfers, drops,
-    /// new tiles), again while anything breaks or moves; then the move is counted.
+    /// Resolves a move once the swap has played: a swap that breaks nothing and had no drink bottle
+    /// in it goes back uncounted; else the move counts, and pass after pass runs of three or more
+    /// tiles and what bombs blast break, then transfers, drops and new tiles, while anything
+    /// breaks or moves or flowers are out.
     /// </summary>
     public void BeginVanish()
     {
@@ -197,22 +204,50 @@ public class MgrGame : MonoBehaviour
             if (butterfly != null)
                 butterfly.isRise = false;
         }
-        for (int pass = 0; pass < 100; pass++)
+        Invoke("FirstPass", 0.2f);
+    }
+
+    static bool IsChanged(GIElement element)
+    {
+        return element != null && element.milk != null && element.milk.isChange;
+    }
+
+    void FirstPass()
+    {
+        List<GIElement> hits = FindHits();
+        if (hits.Count == 0 && !IsChanged(exchangeTouch) && !IsChanged(exchangeTo))
         {
-            flowerBreakTrans = false;
-            elementBreakTrans = false;
-            isElementVanished = VanishPass();
-            bool moved = RunTransfers();
-            moved = DropAndFill() || moved;
-            if (!isElementVanished && !moved)
-                break;
+            exchangeTo.ChangeElemProcess(exchangeTouch, exchangeTo, false, exchangeDir);
+            Invoke("MoveEnd", 0.2f);
+            return;
         }
-        if (exchangeTo != null && exchangeTo.gElement != null)
-            exchangeTo.gElement.isTouched = false;
-        exchangeTouch = null;
-        exchangeTo = null;
-        bPaused = true;
-        MoveEnd();
+        if (!MrgGameTask.Instance.isTimeCounter)
+            MrgGameTask.Instance.CountUpdate();
+        VanishPass(hits);
+    }
+
+    void NextPass()
+    {
+        VanishPass(FindHits());
+    }
+
+    void VanishPass(List<GIElement> hits)
+    {
+        flowerBreakTrans = false;
+        elementBreakTrans = false;
+        foreach (GIElement hit in hits)
+        {
+            if (hit != null)
+                hit.BrokeEffectProcess(hit);
+        }
+        CheckDwarfs();
+        isElementVanished = hits.Count > 0;
+        bool moved = RunTransfers();
+        moved = DropAndFill() || moved;
+        if (isElementVanished || moved || flowerBreakTrans)
+            Invoke("NextPass", 0.3f);
+        else
+            MoveEnd();
     }
 
     GElement TileAt(int row, int column)
@@ -225,7 +260,7 @@ public class MgrGame : MonoBehaviour
         return null;
     }
 
-    bool VanishPass()
+    List<GIElement> FindHits()
     {
         List<GIElement> hits = new List<GIElement>();
         for (int row = 0; row < GUtils.Rows; row++)
@@ -233,20 +268,8 @@ public class MgrGame : MonoBehaviour
             for (int column = 0; column < GUtils.Columns; column++)
             {
                 GElement bomb = TileAt(row, column);
-                if (bomb == null || bomb.cBombIndex <= 0 || bomb.bombElem == null)
-                    continue;
-                for (int r = row - 1; r <= row + 1; r++)
-                {
-                    for (int c = column - 1; c <= column + 1; c++)
-                    {
-                        if (!GUtils.InBoard(r, c) || elements[r][c].Count == 0)
-                            continue;
-                        AddHit(hits, elements[r][c][0]);
-                        GElement tile = TileAt(r, c);
-                        if (tile != null)
-                            AddHit(hits, tile);
-                    }
-                }
+                if (bomb != null && bomb.cBombIndex > 0 && bomb.bombElem != null)
+                    AddHit(hits, bomb);
             }
         }
         foreach (List<GElement> run in FindRuns())
@@ -275,13 +298,22 @@ public class MgrGame : MonoBehaviour
                 keep.isTouched = false;
             }
         }
-        foreach (GIElement hit in hits)
+        // Every bomb that breaks blasts its 3x3 square: every piece on each of its seats.
+        for (int i = 0; i < hits.Count; i++)
         {
-            if (hit != null)
-                hit.BrokeEffectProcess(hit);
+            GElement bomb = hits[i] as GElement;
+            if (bomb == null || bomb.cBombIndex <= 0)
+                continue;
+            for (int r = bomb.row - 1; r <= bomb.row + 1; r++)
+            {
+                for (int c = bomb.column - 1; c <= bomb.column + 1; c++)
+                {
+                    if (GUtils.InBoard(r, c))
+                        elements[r][c].ForEach(element => AddHit(hits, element));
+                }
+            }
         }
-        CheckDwarfs();
-        return hits.Count > 0;
+        return hits;
     }
 
     static void AddHit(List<GIElement> hits, GIElement element)
@@ -425,9 +457,19 @@ public class MgrGame : MonoBehaviour
 
     void MoveEnd()
     {
+        if (exchangeTo != null && exchangeTo.gElement != null)
+            exchangeTo.gElement.isTouched = false;
+        foreach (GIElement piece in new[] { exchangeTouch, exchangeTo })
+        {
+            if (piece != null && piece.milk != null)
+                piece.milk.isChange = false;
+        }
+        exchangeTouch = null;
+        exchangeTo = null;
+        bPaused = true;
         MrgGameTask task = MrgGameTask.Instance;
-        // A time level counts by the clock; at zero it asks again now that the board is still.
-        if (!task.isTimeCounter || task.totleCount == 0)
+        // A time level that ran out during the move asks again now that the board is still.
+        if (task.totleCount == 0)
             task.CountUpdate();
         if (GameState != LogicState.Game)
             return;

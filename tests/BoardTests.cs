@@ -23,13 +23,35 @@ public class BoardTests
     }
 
     [Fact]
-    public void BottleAndZhenziSwapOnlyWhereSeatPassesAllow()
+    public void BombsBrokenByARunOrABlastBlastEveryPieceOfTheirSquare()
     {
-        Assert.Equal("(5,5)", Jobs.Run("swap", "bottle").Get("piece"));
+        var chain = Jobs.Run("swap", "bomb", "chain");
+        Assert.Equal("3", chain.Get("broken on row 7"));
+        Assert.Equal("1", chain.Get("meadow life"));
+    }
+
+    [Fact]
+    public void ASwapThatBreaksNothingGoesBackUncountedButABottleMoveStands()
+    {
+        var none = Jobs.Run("swap", "none");
+        Assert.Equal("(8,2)", none.Get("swapped-in tile"));
+        Assert.Equal("18", none.Get("moves left"));
+        var zhenzi = Jobs.Run("swap", "zhenzi");
+        Assert.Equal("(5,4)", zhenzi.Get("piece"));
+        Assert.Equal("18", zhenzi.Get("moves left"));
+        var bottle = Jobs.Run("swap", "bottle");
+        Assert.Equal("(5,5)", bottle.Get("piece"));
+        Assert.Equal("17", bottle.Get("moves left"));
+    }
+
+    [Fact]
+    public void BottleMovesIntoASeatWithNothingMovableOnlyWhereSeatPassesAllow()
+    {
+        Assert.Equal("(5,5)", Jobs.Run("swap", "bottle", "empty").Get("piece"));
         var blocked = Jobs.Run("swap", "bottle", "blocked");
+        Assert.Equal("false", blocked.Get("move 5,4 Right"));
         Assert.Equal("(5,4)", blocked.Get("piece"));
         Assert.Equal("18", blocked.Get("moves left"));
-        Assert.Equal("(5,5)", Jobs.Run("swap", "zhenzi").Get("piece"));
         Assert.Equal("(5,4)", Jobs.Run("swap", "zhenzi", "blocked").Get("piece"));
     }
 
@@ -40,7 +62,7 @@ public class BoardTests
         Host.Play();
         GIElement moved = MgrGame.Instance.elements[9][3][0];
         MgrGame.Instance.TouchMove(9, 3, GSeatPass.Right);
-        Engine.Step(0.02f);
+        Engine.Run(0.2f);
         Assert.True(moved == null);
         Assert.Equal(30, MrgGameTask.Instance.scoreProcess.score);
     }
@@ -86,11 +108,12 @@ public class BoardTests
     }
 
     [Fact]
-    public void IceAtItsLastLifeIsHiddenAndLeavesTheBoard()
+    public void IceAndPeanutAtLifeZeroAreCountedAndRemoved()
     {
-        var lines = Jobs.Run("break", "ice");
-        Assert.Equal("on board False", lines.Get("piece"));
-        Assert.Equal("false", lines.Get("sprite shown"));
+        var ice = Jobs.Run("break", "ice");
+        Assert.Equal("destroyed", ice.Get("piece"));
+        Assert.Equal("230", ice.Get("score"));
+        Assert.Equal("1,0", Jobs.Run("break", "peanut", "1").Get("goals"));
     }
 
     [Fact]
@@ -102,11 +125,13 @@ public class BoardTests
     }
 
     [Fact]
-    public void FlowerBasketHitShowsItsSpineInsteadOfThrowing()
+    public void FlowerBasketFilledByThreeHitsSendsFlowersThatBreakTiles()
     {
         var lines = Jobs.Run("break", "basket");
-        Assert.Equal("1, spine True", lines.Get("life"));
-        Assert.Equal("false", lines.Get("sprite shown"));
+        Assert.Equal("1, spine True", lines[1].Value);
+        Assert.Equal("3, flowers sent True", lines.Get("life"));
+        Assert.Equal("5", lines.Get("tiles the flowers broke"));
+        Assert.Equal("0", lines.Get("empty seats"));
     }
 
     [Fact]
@@ -128,6 +153,9 @@ public class BoardTests
         Assert.Equal("9", lines.Get("goal shown"));
         Assert.Equal("gone", lines.Get("dwarf"));
         Assert.Equal("0.25", lines.Get("tooth grown to"));
+        var noGoal = Jobs.Run("dwarf", "7");
+        Assert.Equal("0", noGoal.Get("goal counted"));
+        Assert.Equal("gone", noGoal.Get("dwarf"));
     }
 
     [Fact]

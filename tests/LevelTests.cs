@@ -103,6 +103,7 @@ public class LevelTests
     public void LevelIsWonWithStarsFromTheScore()
     {
         var lines = Jobs.Run("level");
+        Assert.Equal("2 red", lines.Get("moves left"));
         Assert.Equal("0", lines.Get("goal left"));
         Assert.Equal("Win", lines.Get("state"));
         Assert.Equal("true", lines.Get("win panel"));
