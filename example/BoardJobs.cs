@@ -23,6 +23,14 @@ public static partial class Jobs
         return prefab;
     }
 
+    static GMeadow Meadow(int row, int column, int life)
+    {
+        GMeadow meadow = Host.Piece<GMeadow>(row, column, "meadow");
+        meadow.life = life;
+        meadow.eleSprite = Host.Sprites("meadow", 3);
+        return meadow;
+    }
+
     static void Move(int row, int column, GSeatPass dir)
     {
         Print("move " + row + "," + column + " " + dir, MgrGame.Instance.TouchMove(row, column, dir));
@@ -46,9 +54,7 @@ public static partial class Jobs
         }
         if (a.Contains("chain"))
         {
-            meadow = Host.Piece<GMeadow>(7, 2, "meadow");
-            meadow.life = 2;
-            meadow.eleSprite = Host.Sprites("meadow", 3);
+            meadow = Meadow(7, 2, 2);
         }
         Host.Tiles(rows);
         Host.Play();
@@ -115,10 +121,7 @@ public static partial class Jobs
         switch (kind)
         {
             case "meadow":
-                GMeadow meadow = Host.Piece<GMeadow>(9, 1, "meadow");
-                meadow.life = 2;
-                meadow.eleSprite = Host.Sprites("meadow", 3);
-                piece = meadow;
+                piece = Meadow(9, 1, 2);
                 break;
             case "honey": piece = Host.Piece<GHoney>(8, 1, "honey"); break;
             case "zhenzi": piece = Host.Piece<GZhenzi>(8, 1, "zhenzi"); break;
@@ -133,9 +136,7 @@ public static partial class Jobs
             case "cutter":
                 piece = Host.Piece<GGrassCutter>(8, 1, "cutter");
                 piece.gameObject.AddComponent<GTrGrassCutter>().capacity = 3;
-                GMeadow grass = Host.Piece<GMeadow>(8, 6, "meadow");
-                grass.life = 1;
-                grass.eleSprite = Host.Sprites("meadow", 3);
+                Meadow(8, 6, 1);
                 break;
             default:
                 GWoodIceSoil wis = Host.Piece<GWoodIceSoil>(8, 1, kind);
@@ -198,9 +199,7 @@ public static partial class Jobs
         Host.Level(a.Count > 0 ? int.Parse(a[0]) : 4, rows, false);
         GDwarf dwarf = Host.Piece<GDwarf>(9, 1, "dwarf");
         dwarf.dwarfFrom = new[] { Host.Seat(9, 1).transform };
-        GMeadow meadow = Host.Piece<GMeadow>(9, 1, "meadow");
-        meadow.life = 1;
-        meadow.eleSprite = Host.Sprites("meadow", 3);
+        Meadow(9, 1, 1);
         Host.Tiles(rows);
         Host.Play();
         Print("dwarfs", MgrGame.Instance.dwarfList.Count);
