@@ -84,13 +84,17 @@ public static partial class Jobs
         Print("germs after the explosions", Germs());
         Print("first germ reused", first.activeSelf && MgrGame.Instance.germListInGame.Exists(g => g.gameObject == first));
         Print("overlap", Overlap());
-        int most = 0;
-        for (int i = 0; i < 120; i++)
+        int most = 0, moving = 0;
+        Transform germ = MgrGame.Instance.germListInGame[0].transform;
+        for (int i = 0; i < 2400; i++)
         {
-            Engine.Run(1f);
+            Vector3 was = germ.localPosition;
+            Engine.Step(0.05f);
+            moving += i >= 1200 && germ.localPosition != was ? 1 : 0;
             most = System.Math.Max(most, MgrGame.Instance.germFilthListInGame.Count);
         }
         Print("most filth", most);
+        Print("frames a germ moved in the last 60 s", moving * 100 / 1200 + "%");
     }
 
     // filth: one filth of a germ: fading in, held while 7 or fewer remain, cleared

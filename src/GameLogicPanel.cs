@@ -131,7 +131,8 @@ public class GameLogicPanel : SaDialog
             currentStageArtT2.text = UIUserDatasMgr.GetInstance().Stage.ToString();
         }
         // With zero stars no coin flight runs, so its completion callback never calls
-        // setNextVisible; the else branch calls it instead.
+        // setNextVisible; the heart flight's callback or, on a repeat clear, the else branch calls
+        // it instead.
         if(starsCount > 0){
             Invoke("flyCoinAnimation", 1.5f);
         }
@@ -594,6 +595,7 @@ public class GameLogicPanel : SaDialog
         {
             strech2.SetActive(false);
         }
+        if (starsCount == 0) {setNextVisible();}
     }
 
     /// <summary>

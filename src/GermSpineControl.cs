@@ -59,7 +59,8 @@ public class GermSpineControl : MonoBehaviour {
         filth.transform.parent = this.transform.parent.transform;
         MgrGame.Instance.germFilthListInGame.Add(filth.GetComponent<GermFilthControl>());
 
-		//	move;
+		//	move now, in place of the move chain's next pending move;
+		CancelInvoke("GermMove");
 		GermMove();
     }
     void SkinIndexSet()

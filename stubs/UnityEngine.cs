@@ -182,6 +182,7 @@ namespace UnityEngine
             Engine.invokes.Add(new Engine.Pending { owner = this, method = method, due = Time.time + time, seq = Engine.seq++ });
         }
         public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.owner == this); }
+        public void CancelInvoke(string method) { Engine.invokes.RemoveAll(i => i.owner == this && i.method == method); }
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             var c = new Coroutine { routine = routine, owner = this, wakeAt = Time.time };

@@ -47,6 +47,7 @@ public class LevelTests
         Assert.Equal("3 [1, 1, 1]", lines.Get("germs after the explosions"));
         Assert.Equal("true", lines.Get("first germ reused"));
         Assert.InRange(int.Parse(lines.Get("most filth")), 8, 10);
+        Assert.InRange(int.Parse(lines.Get("frames a germ moved in the last 60 s").TrimEnd('%')), 20, 75);
     }
 
     [Fact]

@@ -15,6 +15,7 @@ public class PanelTests
         Assert.Equal("true", lines.Get("next"));
         Assert.Equal("LevelPanel", lines.Get("scene"));
         Assert.Equal("1", lines.Get("panel type"));
+        Assert.Equal("true", Jobs.Run("win", "0").Get("next"));
     }
 
     [Fact]
