@@ -243,9 +243,10 @@ public class BuyEnergyPanel: SaDialog
 		// fullEnergyNeedCoins as it is at that moment.
 		if (curCoins >= fullEnergyNeedCoins) {
 			starAnimationFly(1);
-			// Hiding the buttons stops a second tap from starting another charge while the
-			// animation is running.
+			// Hiding the buttons, and stopping the one-second refresh that would show them again,
+			// stops a second tap from starting another charge while the animation is running.
 			this.transform.Find("BuyItemBg/buttonLayoutPanel").gameObject.SetActive(false);
+			enabled = false;
 		} else {
 			SaUIMgr.Current.SetBuyCoinsScenePanel();
 		}

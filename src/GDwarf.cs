@@ -27,10 +27,10 @@ public class GDwarf : GIElement
 	}
 
 	void InitDwarfInfo(){
-		// Both branches test for a length of 4, so the second one can never be taken.
+		// A dwarf over four seats collects with picture 1, any other with picture 2.
 		if (dwarfFrom.Length == 4)
 			collectPicIndex = 1;
-		else if (dwarfFrom.Length == 4)
+		else
 			collectPicIndex = 2;
 
 		for(int i = 0; i < dwarfFrom.Length; i++){	

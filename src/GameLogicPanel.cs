@@ -762,9 +762,10 @@ public class GameLogicPanel : SaDialog
     {
         Platform.UnityMessenger.eventInterstitialDismissed -= videoDismiss11;
         //播放背景音乐
-        if (canvas != null && canvas.GetComponent<AudioSource>() != null && !canvas.GetComponent<AudioSource>().isPlaying)
+        GameObject mainObject = GameObject.Find("Canvas");
+        if (mainObject != null && mainObject.GetComponent<AudioSource>() != null && !mainObject.GetComponent<AudioSource>().isPlaying)
         {
-            canvas.GetComponent<AudioSource>().Play();
+            mainObject.GetComponent<AudioSource>().Play();
         }
         boxOpenAniamton(true);
     }
