@@ -30,7 +30,7 @@ public class BoxOpenFinish : MonoBehaviour
 			return;
 		}
 		taskPanel = GameObject.Find ("Canvas/GameTaskPanel(Clone)");
-		GameTaskPanel gameTaskPanel = taskPanel.transform.GetComponent ("GameTaskPanel") as GameTaskPanel;
+		GameTaskPanel gameTaskPanel = taskPanel.transform.GetComponent<GameTaskPanel> ();
 		// Stays true from here until onAnimationComplete clears it, marking the chest sequence as
 		// running on the task panel.
 		gameTaskPanel.bBoxOpening = true;
@@ -98,7 +98,7 @@ public class BoxOpenFinish : MonoBehaviour
 	{
 		Debug.Log ("baoXiangGuangAnimation disapearCallback");
 
-		GameObject gameTaskPanel = GameObject.Find ("Canvas/GameTaskPanel(Clone)").gameObject;
+		GameObject gameTaskPanel = GameObject.Find ("Canvas/GameTaskPanel(Clone)");
 		GameObject zhezha = gameTaskPanel.transform.Find ("baoXiangZheZhao").gameObject;
 		zhezha.SetActive (true);
 		zhezha.transform.Find ("guangSp").gameObject.SetActive (false);
@@ -133,7 +133,7 @@ public class BoxOpenFinish : MonoBehaviour
 		UIUserDatasMgr.SetPotionCountByName (pot1.name, UIUserDatasMgr.GetPotionCountByName (pot1.name) + 1);
 
 
-		GameTaskPanel gameTaskPanel = taskPanel.transform.GetComponent ("GameTaskPanel") as GameTaskPanel;
+		GameTaskPanel gameTaskPanel = taskPanel.transform.GetComponent<GameTaskPanel> ();
 		gameTaskPanel.bBoxOpening = false;
 
 		PlayerPrefs.SetInt ("keyOpenBoxGetToolTimes", openBoxToolTimes + 1);

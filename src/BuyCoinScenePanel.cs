@@ -222,24 +222,24 @@ public class BuyCoinScenePanel : SaDialog {
 
 
 		GameObject  canvasObj = GameObject.Find ("Canvas");
-		GameObject obj = Instantiate (starAnimationPre) as GameObject;
+		GameObject obj = Instantiate (starAnimationPre);
 		obj.transform.SetParent (canvasObj.transform, false);
 
-		Vector3 targetPos = this.transform.Find("popBox/coinBgSp/coinIconSp").gameObject.transform.position;
+		Vector3 targetPos = this.transform.Find("popBox/coinBgSp/coinIconSp").position;
 		if (toolIndex == 0) {
-			obj.transform.position = this.transform.Find("popBox/panel/contents/buy0/image").gameObject.transform.position;
+			obj.transform.position = this.transform.Find("popBox/panel/contents/buy0/image").position;
 		} else if (toolIndex == 1) {
-			obj.transform.position = this.transform.Find("popBox/panel/contents/buy1/image").gameObject.transform.position;
+			obj.transform.position = this.transform.Find("popBox/panel/contents/buy1/image").position;
 		} else if (toolIndex == 2) {
-			obj.transform.position = this.transform.Find("popBox/panel/contents/buy2/image").gameObject.transform.position;
+			obj.transform.position = this.transform.Find("popBox/panel/contents/buy2/image").position;
 		} else if (toolIndex == 3) {
-			obj.transform.position = this.transform.Find("popBox/panel/contents/buy3/image").gameObject.transform.position;
+			obj.transform.position = this.transform.Find("popBox/panel/contents/buy3/image").position;
 		}
 
-		iTween.MoveTo(obj.gameObject, iTween.Hash("position",targetPos, "islocal",false, "time", 0.5f, 
+		iTween.MoveTo(obj, iTween.Hash("position",targetPos, "islocal",false, "time", 0.5f, 
 			"easeType", iTween.EaseType.linear, 
 			"loopType", "none",
-			"oncomplete", "moveToTargetCallback", "oncompleteparams", obj.gameObject, "oncompletetarget", this.gameObject));
+			"oncomplete", "moveToTargetCallback", "oncompleteparams", obj, "oncompletetarget", this.gameObject));
 	}
 
 	void moveToTargetCallback(GameObject sender)

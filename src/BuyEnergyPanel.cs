@@ -259,20 +259,20 @@ public class BuyEnergyPanel: SaDialog
 		
 		
 		GameObject  canvasObj = GameObject.Find ("Canvas");
-		GameObject obj = Instantiate (starAnimationPre) as GameObject;
+		GameObject obj = Instantiate (starAnimationPre);
 		obj.transform.SetParent (canvasObj.transform, false);
 		
-		Vector3 targetPos = this.transform.Find("commonTopUiPanel/commonBgLaout/energyBgSp/energyIcon").gameObject.transform.position;
+		Vector3 targetPos = this.transform.Find("commonTopUiPanel/commonBgLaout/energyBgSp/energyIcon").position;
 		if (iconIndex == 0) {
 			obj.transform.position = watchButton.transform.position;
 		} else if (iconIndex == 1) {
 			obj.transform.position = fullEnergyButton.transform.position;
 		}
 		
-		iTween.MoveTo(obj.gameObject, iTween.Hash("position",targetPos, "islocal",false, "time", 0.5f, 
+		iTween.MoveTo(obj, iTween.Hash("position",targetPos, "islocal",false, "time", 0.5f, 
 		                                          "easeType", iTween.EaseType.linear, 
 		                                          "loopType", "none",
-		                                          "oncomplete", "moveToTargetCallback", "oncompleteparams", obj.gameObject, "oncompletetarget", this.gameObject));
+		                                          "oncomplete", "moveToTargetCallback", "oncompleteparams", obj, "oncompletetarget", this.gameObject));
 	}
 	
 	void moveToTargetCallback(GameObject sender)

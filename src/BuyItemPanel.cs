@@ -27,7 +27,7 @@ public class BuyItemPanel : SaDialog {
 		// name, so both must match the data.
 		int needCoins = int.Parse (transform.Find ("BuyItemBg").Find ("Buy").Find ("Text").GetComponent<Text> ().text);
 		if (coins >= needCoins) {
-			string potionName = ((Sprite)(transform.Find("BuyItemBg").Find("Item").Find("Panel").Find("Image").GetComponent<Image>().sprite)).name;
+			string potionName = transform.Find("BuyItemBg").Find("Item").Find("Panel").Find("Image").GetComponent<Image>().sprite.name;
 
 			UIUserDatasMgr.SetPotionCountByName(potionName, UIUserDatasMgr.GetPotionCountByName(potionName)+1);
 			UIUserDatasMgr.SetCoin(coins-needCoins, true);

@@ -87,7 +87,7 @@ public class GDwarf : GIElement
 		if (canExpose) {
             SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[12], null, 1f);
             // The dwarf is taken off dwarfList before it is deleted, so it is exposed only once.
-            MgrGame.Instance.dwarfList.Remove (transform.GetComponent<GDwarf>());
+            MgrGame.Instance.dwarfList.Remove (this);
 			DeleteElement();
 			DwarfOutProcess();
 		}

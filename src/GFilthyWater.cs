@@ -110,7 +110,7 @@ public class GFilthyWater : MonoBehaviour
     void StartCounter()
     {
         // The puddle lingers 30–39 whole seconds, because integer Range excludes 40.
-        float _time = Random.Range(30, 40) / 1.0f;
+        float _time = Random.Range(30, 40);
         Invoke("FilthyWaterFadeOut", _time);
     }
 

@@ -43,7 +43,7 @@ public class GermFilthControl : MonoBehaviour
 
 	void FilthFadeIn()
 	{
-		float sizeScale = ((float)Random.Range(55,75))/100;
+		float sizeScale = Random.Range(55,75)/100f;
 		Vector3 newScale = new Vector3(sizeScale,sizeScale,sizeScale);
         iTween.ScaleTo(this.gameObject, iTween.Hash("scale", newScale, "time", time, "easeType", "easeOutCubic", "loopType", "none", "oncomplete", "StartCounter", "oncompletetarget", this.gameObject));
 	}
@@ -52,7 +52,7 @@ public class GermFilthControl : MonoBehaviour
 	{
 		// Integer Random.Range(18,20) yields 18 or 19, so dirt lives 18 or 19 seconds before
 		// trying to fade.
-		float delayT = ((float)Random.Range(18,20))/1;
+		float delayT = Random.Range(18,20);
 		Invoke("FilthFadeOut",delayT);
 	}
 

@@ -14,7 +14,7 @@ public class GermSpineControl : MonoBehaviour {
 
 	void Awake()
 	{
-        germAnim = this.GetComponent<Spine.Unity.SkeletonAnimation>();
+        germAnim = this.GetComponent<SkeletonAnimation>();
         // Every completed track entry goes through CompleteProcess, which only acts on the
         // explosion animations.
         germAnim.state.Complete += delegate (Spine.TrackEntry trackEntry) {
@@ -36,7 +36,7 @@ public class GermSpineControl : MonoBehaviour {
 
     void SetCreateFilth()
     {
-        float delayT = ((float)Random.Range(8, 10));
+        float delayT = Random.Range(8, 10);
         Invoke("CreateFilthProcess", delayT);
     }
 
@@ -56,7 +56,7 @@ public class GermSpineControl : MonoBehaviour {
         }
         GameObject filth = GameObject.Instantiate(filthP);
         filth.transform.position = new Vector3(this.transform.position.x, this.transform.position.y, 0);
-        filth.transform.parent = this.transform.parent.transform;
+        filth.transform.parent = this.transform.parent;
         MgrGame.Instance.germFilthListInGame.Add(filth.GetComponent<GermFilthControl>());
 
 		//	move now, in place of the move chain's next pending move;
@@ -127,7 +127,7 @@ public class GermSpineControl : MonoBehaviour {
 		germAnim.state.TimeScale = 0.75f;
 		germAnim.loop = true;
 		// Random delay of 0.30 to 0.99 seconds staggers germs so they do not start moving in step.
-		float delayT = ((float)Random.Range(30,100))/100f;
+		float delayT = Random.Range(30,100)/100f;
 		Invoke("SetSpineTimeScale", delayT);
 	}
 
@@ -149,10 +149,10 @@ public class GermSpineControl : MonoBehaviour {
 		float tBase = MgrGame.Instance.mouthSpine.transform.localPosition.y + 0.9f;
 
 		// Integer range -10..9 divided by 100 gives a step of -0.10 to 0.09 units per axis.
-		float xScale = ((float)Random.Range(-moveRang,moveRang))/100f;
-		float yScale = ((float)Random.Range(-moveRang,moveRang))/100f;
+		float xScale = Random.Range(-moveRang,moveRang)/100f;
+		float yScale = Random.Range(-moveRang,moveRang)/100f;
 		// 10..29 over 10 gives a move lasting 1.0 to 2.9 seconds.
-		float moveTime = ((float)Random.Range(10,30))/10f;
+		float moveTime = Random.Range(10,30)/10f;
 		
 		//	check pos;
 		float targetY = this.transform.localPosition.y + yScale;
@@ -177,7 +177,7 @@ public class GermSpineControl : MonoBehaviour {
 
 	void ContineMove()
 	{
-		float delayT = ((float)Random.Range(20,50))/10f;
+		float delayT = Random.Range(20,50)/10f;
 		Invoke("GermMove",delayT);	
 	}
 

@@ -27,18 +27,18 @@ public class MouthSpineCtrl : MonoBehaviour {
     {
         // Height over width; 1.5 is the reference aspect, and taller screens move the mouth up by
         // 0.9 for every 0.28 of extra ratio.
-        float rangeScale = ((float)Screen.height)/((float)Screen.width);
+        float rangeScale = (float)Screen.height/Screen.width;
         
         float adjustYValue = 0;
         if(rangeScale > 1.5f)
         {
-            adjustYValue = ((rangeScale - 1.5f) * 0.9f)/0.27999997f;
+            adjustYValue = ((rangeScale - 1.5f) * 0.9f)/(1.78f - 1.5f);
         }
         else if(rangeScale < 1.5f)
         {
             // The factor 0.0 makes this branch always add zero, so wider screens keep the default
             // position.
-            adjustYValue = -(rangeScale - 1.33f) * 0.0f/0.16999996f;
+            adjustYValue = -(rangeScale - 1.33f) * 0.0f/(1.5f - 1.33f);
         }
         this.transform.localPosition += new Vector3(0,adjustYValue,0);
 

@@ -327,7 +327,7 @@ public class MrgGameTask : MonoBehaviour
 		{
 		    index = 1;
 		}
-        Image nextImg = countImage.GetComponent<Image>();
+        Image nextImg = countImage;
         nextImg.sprite = countSprite[index];
         
 	}
@@ -353,7 +353,7 @@ public class MrgGameTask : MonoBehaviour
             {
                 nextImg = taskImage2;
             }
-            nextImg.GetComponent<Image>().sprite = spList[i];
+            nextImg.sprite = spList[i];
         }
     }
 
