@@ -33,7 +33,7 @@ public class BuyEnergyPanel: SaDialog
 		RefreshEnergyTime (false);
 		RefreshButtons ();
 		// At 25 hearts the purchase buttons are hidden and a full-energy tip is shown instead.
-		if (SaGameData.ShareInstance.Hearts == 25) {
+		if (SaGameData.ShareInstance.Hearts == SaGameData.MaxHearts) {
 			fullEnergyTip.SetActive(true);
 			infoPannel.SetActive(false);
 			transform.Find("BuyItemBg/buttonLayoutPanel").gameObject.SetActive(false);
@@ -68,7 +68,7 @@ public class BuyEnergyPanel: SaDialog
 	}
 
 	void RefreshButtons(){
-		if (SaGameData.ShareInstance.Hearts == 25) {
+		if (SaGameData.ShareInstance.Hearts == SaGameData.MaxHearts) {
 			return;
 		}
         watchButton.SetActive(SaGameConfig.IsVideoFullEnergy() && (DDJni.IsVideoOnlyReady() || DDJni.IsInterstritialOnlyReady()));
@@ -87,12 +87,12 @@ public class BuyEnergyPanel: SaDialog
 	private void RefresEnergy(RefreshUIType uiType, int add = 0)
 	{
 		if (uiType == RefreshUIType.Hearts) {
-			currentenergyText.text = SaGameData.ShareInstance.Hearts.ToString () + "/" + 25.ToString();
+			currentenergyText.text = SaGameData.ShareInstance.Hearts.ToString () + "/" + SaGameData.MaxHearts.ToString();
 			// Example: 18 hearts costs 10 * (25 - 18) = 70 coins. The value is kept for
 			// onFullEnergyWithCoins and the coin deduction.
-			fullEnergyNeedCoins = 10 * (25 - SaGameData.ShareInstance.Hearts);
+			fullEnergyNeedCoins = 10 * (SaGameData.MaxHearts - SaGameData.ShareInstance.Hearts);
 			needCoinText.text = fullEnergyNeedCoins.ToString ();
-			if (SaGameData.ShareInstance.Hearts == 25) {
+			if (SaGameData.ShareInstance.Hearts == SaGameData.MaxHearts) {
 				fullEnergyTip.SetActive(true);
 				infoPannel.SetActive(false);
 				transform.Find("BuyItemBg/buttonLayoutPanel").gameObject.SetActive(false);
@@ -108,7 +108,7 @@ public class BuyEnergyPanel: SaDialog
 	private void RefreshEnergyTime(bool bupdate)
 	{
 		int hearts = SaGameData.ShareInstance.Hearts;
-		if (hearts >= 25) {
+		if (hearts >= SaGameData.MaxHearts) {
 			// A zero scale hides the countdown text while keeping the object active.
 			currentTimeText.transform.localScale = new Vector3(0.0f, 0.0f, 0.25f);
 		} else {
@@ -122,10 +122,10 @@ public class BuyEnergyPanel: SaDialog
 			int timeSecs;
 			// Each missing heart after the next adds 5 minutes. Example: 20 hearts with 3:40 left
 			// on the current one shows (5 - 1) * 5 + 3 = 23:40.
-			if(25 - hearts>1)
+			if(SaGameData.MaxHearts - hearts>1)
 			{
-				timeSecs = (25 - hearts-1) * 5+minutes;
-			}else if(25 - hearts==1)
+				timeSecs = (SaGameData.MaxHearts - hearts-1) * 5+minutes;
+			}else if(SaGameData.MaxHearts - hearts==1)
 			{
 				timeSecs = minutes;
 			}else
@@ -133,9 +133,7 @@ public class BuyEnergyPanel: SaDialog
 				timeSecs=0;
 				seconds=0;
 			}
-			string tempStr;
-
-			tempStr = string.Format ("{0:D2}", seconds); 
+			string tempStr = string.Format ("{0:D2}", seconds); 
 			if (timeSecs < 10) {
 				string tempStr1 = string.Format ("{0:D2}", timeSecs);
 				currentTimeText.text = tempStr1 + ":" + tempStr;
@@ -280,13 +278,11 @@ public class BuyEnergyPanel: SaDialog
 		// 0 is the ad reward and 1 the coin purchase; either one sets hearts to 25, then the
 		// dialog closes itself.
 		if (toolIndex == 0) {
-			int hearts = 25;
-			UIUserDatasMgr.SetHeart(hearts, true);
+			UIUserDatasMgr.SetHeart(SaGameData.MaxHearts, true);
 		}else if (toolIndex == 1) {
 			int curCoins = PlayerPrefs.GetInt ("keyCoins");
 			UIUserDatasMgr.SetCoin(curCoins - fullEnergyNeedCoins, true);
-			int hearts = 25;
-			UIUserDatasMgr.SetHeart(hearts, true);
+			UIUserDatasMgr.SetHeart(SaGameData.MaxHearts, true);
 		}
 		Destroy (sender);
 

@@ -73,9 +73,8 @@ public class GDrinkBottle : GIElement
 				MgrGame.Instance.exchangeTouch = element;
 				MgrGame.Instance.exchangeTo = moveToElement;
 
-                GIElement moveTouchElement = element;
-                bool mouveBomb = moveBombProcess(moveToElement, moveTouchElement);
-                ChangeElemProcess(moveToElement, moveTouchElement, mouveBomb, dir);
+                bool mouveBomb = moveBombProcess(moveToElement, element);
+                ChangeElemProcess(moveToElement, element, mouveBomb, dir);
                 MgrGame.Instance.BeginVanish();
                 // This is set only after the swap and the vanish pass have been started.
                 isChange = true;

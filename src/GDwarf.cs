@@ -34,8 +34,7 @@ public class GDwarf : GIElement
 			collectPicIndex = 2;
 
 		for(int i = 0; i < dwarfFrom.Length; i++){	
-			Transform transform = dwarfFrom [i];
-			Vector3 pos = transform.position;
+			Vector3 pos = dwarfFrom [i].position;
             int row, column;
 			GUtils.CalcIndex (ref pos, out row, out column);
 			posInfo.Add (new Vector2 (row, column));
@@ -128,7 +127,6 @@ public class GDwarf : GIElement
 	public void CollectTooth(){
 		int taskId = GetTaskId();
 		int taskIndex = -1, taskNeedNum = 0;
-		bool showTick = true;
 		if (taskId == SaUIMgr.Current.lBaseData.taskId1) {
 			taskIndex = 0;
 			taskNeedNum = SaUIMgr.Current.lBaseData.taskNeedNum1;
@@ -148,7 +146,7 @@ public class GDwarf : GIElement
 	
 		eleUi.GetComponent<ElememtUi> ().InitUiToothElementPic (collectPicIndex, collectIndex);
 		// The tick shows only for a goal of the level; taskIndex stays -1 for neither.
-		if (showTick && taskIndex != -1 && MrgGameTask.Instance.getTaskElementNum[taskIndex] < taskNeedNum)
+		if (taskIndex != -1 && MrgGameTask.Instance.getTaskElementNum[taskIndex] < taskNeedNum)
 			anType = 1;
 		else
 			anType = 0;

@@ -155,11 +155,10 @@ public class GElement : GIElement
 				moveToElement.milk.isChange = true;
 			}
 
-            GIElement moveTouchElement = element;
-            bool mouveBomb = moveBombProcess(moveToElement, moveTouchElement);
+            bool mouveBomb = moveBombProcess(moveToElement, element);
             if (!mouveBomb)
                 moveToElement.BombLevelUp();
-            ChangeElemProcess(moveToElement, moveTouchElement, mouveBomb, dir);
+            ChangeElemProcess(moveToElement, element, mouveBomb, dir);
             MgrGame.Instance.BeginVanish();
         }
     }

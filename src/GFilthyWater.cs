@@ -10,22 +10,20 @@ public class GFilthyWater : MonoBehaviour
     {
        bool flagPostion = true;
        // Range picks row 0–9 and column 0–8, matching the 10 by 9 bounds checked below.
-       int row  = Random.Range(0, 10); //Random.Range  返回数是按照下限取值 上限不取值 范围是0到9
-       int column = Random.Range(0, 9);
+       int row  = Random.Range(0, GUtils.Rows); //Random.Range  返回数是按照下限取值 上限不取值 范围是0到9
+       int column = Random.Range(0, GUtils.Columns);
 
 
        // Random retries continue until a seat fits; if no seat ever qualifies, this loop does not
        // end.
        while(flagPostion)
         {
-            bool _flagPostion = CheckPostionCanUse(row, column);
-
-            if (_flagPostion)
+            if (CheckPostionCanUse(row, column))
                 flagPostion = false;
             else
             {
-                row = Random.Range(0, 10);
-                column = Random.Range(0, 9);
+                row = Random.Range(0, GUtils.Rows);
+                column = Random.Range(0, GUtils.Columns);
             }          
         }
 
@@ -70,7 +68,7 @@ public class GFilthyWater : MonoBehaviour
                 _column = column + 1;
             }
 
-            if (_row < 0 || _row > 9 || _column < 0 || _column >8)
+            if (_row < 0 || _row >= GUtils.Rows || _column < 0 || _column >= GUtils.Columns)
                 return false;
 
             if (MgrGame.Instance.seats[_row][_column] == null)

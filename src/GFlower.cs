@@ -50,17 +50,14 @@ public class GFlower : GIElement
 		Vector3 pos = MgrGame.Instance.seats [row] [column].position;
         for (int i = 0; i < num; i++)
         {
-            string flyName = "BaseElementSpine/cFlower";
-            string animateName;
-            animateName = "basket_hua_1";
-            Object loadOb = Resources.Load(flyName, typeof(GameObject));
+            Object loadOb = Resources.Load("BaseElementSpine/cFlower", typeof(GameObject));
             GameObject flyObj = (GameObject)Instantiate(loadOb);
 			flyObj.transform.position = pos;
 			flyObj.transform.parent = eT.transform;
             SkeletonAnimation skeletonAnimation = flyObj.GetComponent<SkeletonAnimation>();
             skeletonAnimation.state.ClearTracks();
             skeletonAnimation.skeleton.SetToSetupPose();
-            skeletonAnimation.state.SetAnimation(0, animateName, false);
+            skeletonAnimation.state.SetAnimation(0, "basket_hua_1", false);
             flyObj.GetComponent<CreateFlowerControl>().flowerScript = this;
         }
         MgrGame.Instance.flowerBreakTrans = true;

@@ -21,7 +21,7 @@ public class GTrButterFly : GITransfer
     {
         // Starts at 10 so any butterfly in rows 0 to 9 qualifies; the lowest row number counts as
         // highest.
-        int tempRow = 10;
+        int tempRow = GUtils.Rows;
         int tempIndex = -1;
         for (int i = 0; i < MgrGame.Instance.butterflyList.Count; i++)
         {

@@ -72,8 +72,7 @@ public class GWoodIceSoil : GIElement {
 
     void IceBrokenSpine()
     {
-        string name = "ActionPrefab/E_bingkuai";
-        AddLifeChangeAnimation(name, this);
+        AddLifeChangeAnimation("ActionPrefab/E_bingkuai", this);
     }
 
     void AddTwoLayerSpine()
@@ -107,8 +106,7 @@ public class GWoodIceSoil : GIElement {
 
     void AddWoodAnimation()
     {   
-        string name = "ActionPrefab/E_hezi" + life;
-        AddLifeChangeAnimation(name, this);
+        AddLifeChangeAnimation("ActionPrefab/E_hezi" + life, this);
     }
 
     void WISLifeUpdate(GIElement element)

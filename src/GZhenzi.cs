@@ -27,8 +27,7 @@ public class GZhenzi : GIElement {
         // elementBreakTrans is set before removal starts.
         MgrGame.Instance.elementBreakTrans = true;
 
-        string name = "ActionPrefab/E_banli";
-        AddLifeChangeAnimation(name, this);
+        AddLifeChangeAnimation("ActionPrefab/E_banli", this);
         DeleteElement();
         GUtils.ElementDestoryByVanish(this);
     }
@@ -60,12 +59,11 @@ public class GZhenzi : GIElement {
                 MgrGame.Instance.exchangeTouch = element;     //被移动的元素
                 MgrGame.Instance.exchangeTo = moveToElement;  //与被移动的元素交换的停靠点
 
-                GIElement moveTouchElement = element;
-                bool mouveBomb = moveBombProcess(moveToElement, moveTouchElement);
+                bool mouveBomb = moveBombProcess(moveToElement, element);
                 // When no bomb is moved, moveToElement must be non-null.
                 if (!mouveBomb)
                     moveToElement.BombLevelUp();
-                ChangeElemProcess(moveToElement, moveTouchElement, mouveBomb, dir);
+                ChangeElemProcess(moveToElement, element, mouveBomb, dir);
                 MgrGame.Instance.BeginVanish();
             }
             else

@@ -83,7 +83,7 @@ public class GameLogicPanel : SaDialog
         canvas = GameObject.Find("Canvas/LevelCompleteCountPanel(Clone)");
         // This is the global level index, assuming 40 levels per stage; for example, stage 3,
         // level 5 gives 85.
-        currentLevel = UIUserDatasMgr.GetInstance().Level + (UIUserDatasMgr.GetInstance().Stage - 1) * 40;
+        currentLevel = UIUserDatasMgr.GetInstance().Level + (UIUserDatasMgr.GetInstance().Stage - 1) * GetStageData.GetStageNum();
 		level = UIUserDatasMgr.GetInstance().Level;
 		stage = UIUserDatasMgr.GetInstance().Stage;
         // Must run before any text or animation setup, because it sets videoOnlyRead, which picks

@@ -327,8 +327,7 @@ public class MrgGameTask : MonoBehaviour
 		{
 		    index = 1;
 		}
-        Image nextImg = countImage;
-        nextImg.sprite = countSprite[index];
+        countImage.sprite = countSprite[index];
         
 	}
     
