@@ -73,8 +73,8 @@ public class GDrinkBottle : GIElement
 				MgrGame.Instance.exchangeTouch = element;
 				MgrGame.Instance.exchangeTo = moveToElement;
 
-                bool mouveBomb = moveBombProcess(moveToElement, element);
-                ChangeElemProcess(moveToElement, element, mouveBomb, dir);
+                bool moveBomb = moveBombProcess(moveToElement, element);
+                ChangeElemProcess(moveToElement, element, moveBomb, dir);
                 MgrGame.Instance.BeginVanish();
                 // This is set only after the swap and the vanish pass have been started.
                 isChange = true;

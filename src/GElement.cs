@@ -94,10 +94,10 @@ public class GElement : GIElement
 		// Index 0 or below means this tile is the top piece of its seat, or is absent from the
 		// seat's list.
 		if (index <= 0) {
-			GTrGrassCutter ice = MgrGame.Instance.GrassCutterProcess (this);			
+			GTrGrassCutter cutter = MgrGame.Instance.GrassCutterProcess (this);			
 			DeleteElement ();
-			if (ice != null)
-				GrassBrokeProcess (ice, 0);
+			if (cutter != null)
+				GrassBrokeProcess (cutter, 0);
 			else{
 				GUtils.ElementDestoryByVanish (this);
                 SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[1], null, 1f);
@@ -112,12 +112,12 @@ public class GElement : GIElement
 					break;
 				}
 			}
-			// ice is always null here, so both lower branches take the vanish path.
-			GTrGrassCutter ice = null;
+			// cutter is always null here, so both lower branches take the vanish path.
+			GTrGrassCutter cutter = null;
 			if (blocked) {				
 				DeleteElement ();
-				if (ice != null) {
-					GrassBrokeProcess (ice, 1);
+				if (cutter != null) {
+					GrassBrokeProcess (cutter, 1);
 				}
 				else{
 					GUtils.ElementDestoryByVanish (this);
@@ -128,8 +128,8 @@ public class GElement : GIElement
 				if (canThroug)
 					return;
 				DeleteElement ();
-				if (ice != null)
-					GrassBrokeProcess (ice, 2);
+				if (cutter != null)
+					GrassBrokeProcess (cutter, 2);
 				else{
 					GUtils.ElementDestoryByVanish (this);
                     SaUIMgr.Current.PlaySound(SaUIMgr.Current.gameSound[1], null, 1f);
@@ -155,10 +155,10 @@ public class GElement : GIElement
 				moveToElement.milk.isChange = true;
 			}
 
-            bool mouveBomb = moveBombProcess(moveToElement, element);
-            if (!mouveBomb)
+            bool moveBomb = moveBombProcess(moveToElement, element);
+            if (!moveBomb)
                 moveToElement.BombLevelUp();
-            ChangeElemProcess(moveToElement, element, mouveBomb, dir);
+            ChangeElemProcess(moveToElement, element, moveBomb, dir);
             MgrGame.Instance.BeginVanish();
         }
     }

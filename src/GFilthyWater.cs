@@ -28,8 +28,8 @@ public class GFilthyWater : MonoBehaviour
         }
 
         Vector3 pos = MgrGame.Instance.seats[row][column].position;   //得到的是棋盘Seat的位置
-        Vector3 gernPos = new Vector3(pos.x + 0.32f, pos.y - 0.32f, pos.z);
-        transform.position = gernPos;
+        Vector3 puddlePos = new Vector3(pos.x + 0.32f, pos.y - 0.32f, pos.z);
+        transform.position = puddlePos;
 
         transform.parent = MgrGame.Instance.elementLayer.transform;
 
@@ -79,11 +79,11 @@ public class GFilthyWater : MonoBehaviour
         // from the offset position.
         for (int i = 0; i < MgrGame.Instance.germFilthWaterListInGame.Count; i++)         //判断是否会与脏水生成脏水点重叠
         {
-            Vector3 _pos = MgrGame.Instance.germFilthWaterListInGame[i].transform.position;
-            Vector3 poss = MgrGame.Instance.seats[row][column].position;
+            Vector3 puddlePos = MgrGame.Instance.germFilthWaterListInGame[i].transform.position;
+            Vector3 seatPos = MgrGame.Instance.seats[row][column].position;
 
-            float x =  _pos.x - poss.x;
-            float y = _pos.y - poss.y;
+            float x =  puddlePos.x - seatPos.x;
+            float y = puddlePos.y - seatPos.y;
             float dis = 1.2f;
 
             x = x >= 0 ? x : -x;
@@ -99,9 +99,9 @@ public class GFilthyWater : MonoBehaviour
     void FilthyWaterFadeIn()
     {
         float scaleRuntime = Random.Range(6, 9) / 10.0f;
-        Vector3 startPosv3 = new Vector3(scaleRuntime, scaleRuntime, 1.0f);
+        Vector3 scale = new Vector3(scaleRuntime, scaleRuntime, 1.0f);
 
-        iTween.ScaleTo(gameObject, iTween.Hash("scale", startPosv3, "time", time, "easeType", "easeOutCubic", "loopType", "none", "oncomplete", "StartCounter"
+        iTween.ScaleTo(gameObject, iTween.Hash("scale", scale, "time", time, "easeType", "easeOutCubic", "loopType", "none", "oncomplete", "StartCounter"
              , "oncompletetarget", this.gameObject));
     }
 

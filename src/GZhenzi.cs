@@ -59,11 +59,11 @@ public class GZhenzi : GIElement {
                 MgrGame.Instance.exchangeTouch = element;     //被移动的元素
                 MgrGame.Instance.exchangeTo = moveToElement;  //与被移动的元素交换的停靠点
 
-                bool mouveBomb = moveBombProcess(moveToElement, element);
+                bool moveBomb = moveBombProcess(moveToElement, element);
                 // When no bomb is moved, moveToElement must be non-null.
-                if (!mouveBomb)
+                if (!moveBomb)
                     moveToElement.BombLevelUp();
-                ChangeElemProcess(moveToElement, element, mouveBomb, dir);
+                ChangeElemProcess(moveToElement, element, moveBomb, dir);
                 MgrGame.Instance.BeginVanish();
             }
             else

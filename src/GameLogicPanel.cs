@@ -144,11 +144,11 @@ public class GameLogicPanel : SaDialog
             // On a repeat clear with stars, the buttons appear only when a coin flight completes.
             if(starsCount == 0) {setNextVisible();}
             GameObject bgPanel = canvas.transform.Find("BgPanel").gameObject;
-            GameObject havaVideoPanel = canvas.transform.Find("VideoDismissPanel").gameObject;
+            GameObject haveVideoPanel = canvas.transform.Find("VideoDismissPanel").gameObject;
             GameObject flyStrethPanel1;
             if (!videoOnlyRead)
             {
-                flyStrethPanel1 = havaVideoPanel.transform.Find("bgImage/CoinsPanel/flyStrethPanel").gameObject;
+                flyStrethPanel1 = haveVideoPanel.transform.Find("bgImage/CoinsPanel/flyStrethPanel").gameObject;
                 flyStrethPanel1.SetActive(false);
             }
             else
@@ -263,10 +263,10 @@ public class GameLogicPanel : SaDialog
         videoOnlyRead = SaGameConfig.IsVideoWinCoin() && (DDJni.IsVideoOnlyReady() || DDJni.IsInterstritialOnlyReady());
         isVideoCanWatch = videoOnlyRead;
         GameObject bgPanel = canvas.transform.Find("BgPanel").gameObject;
-        GameObject havaVideoPanel = canvas.transform.Find("VideoDismissPanel").gameObject;
+        GameObject haveVideoPanel = canvas.transform.Find("VideoDismissPanel").gameObject;
         if (!videoOnlyRead)
         {
-            havaVideoPanel.SetActive(true);
+            haveVideoPanel.SetActive(true);
             bgPanel.SetActive(false);
             // A string flag is stored for other screens: "1" when the ad layout is shown, "0" when
             // it is not.
@@ -274,7 +274,7 @@ public class GameLogicPanel : SaDialog
         }
         else
         {
-            havaVideoPanel.SetActive(false);
+            haveVideoPanel.SetActive(false);
             bgPanel.SetActive(true);
             UIUserDatasMgr.setIsNowAudioReadOnlyFalse("1");
         }
@@ -729,7 +729,7 @@ public class GameLogicPanel : SaDialog
 
     IEnumerator showInterAd(){
         yield return new WaitForSeconds(SaS3.GetDelayFullAdWinOpenBox());
-        Platform.UnityMessenger.eventInterstitialDismissed += videoDismiss11;
+        Platform.UnityMessenger.eventInterstitialDismissed += interstitialDismiss;
         String newAdPos2 = DGSta.GetToken(9, currentLevel);
         DDJni.ShowInterstritialOnly(newAdPos2);
     }
@@ -758,9 +758,9 @@ public class GameLogicPanel : SaDialog
     /// <summary>
     /// An interstitial always grants the bonus, whatever the result string says.
     /// </summary>
-    private void videoDismiss11(string result)
+    private void interstitialDismiss(string result)
     {
-        Platform.UnityMessenger.eventInterstitialDismissed -= videoDismiss11;
+        Platform.UnityMessenger.eventInterstitialDismissed -= interstitialDismiss;
         //播放背景音乐
         GameObject mainObject = GameObject.Find("Canvas");
         if (mainObject != null && mainObject.GetComponent<AudioSource>() != null && !mainObject.GetComponent<AudioSource>().isPlaying)

@@ -145,33 +145,33 @@ public class GermSpineControl : MonoBehaviour {
 		{
 			return;
 		}
-		int moveRang = 10;
+		int moveRange = 10;
 		float tBase = MgrGame.Instance.mouthSpine.transform.localPosition.y + 0.9f;
 
 		// Integer range -10..9 divided by 100 gives a step of -0.10 to 0.09 units per axis.
-		float xScale = Random.Range(-moveRang,moveRang)/100f;
-		float yScale = Random.Range(-moveRang,moveRang)/100f;
+		float xMove = Random.Range(-moveRange,moveRange)/100f;
+		float yMove = Random.Range(-moveRange,moveRange)/100f;
 		// 10..29 over 10 gives a move lasting 1.0 to 2.9 seconds.
 		float moveTime = Random.Range(10,30)/10f;
 		
 		//	check pos;
-		float targetY = this.transform.localPosition.y + yScale;
+		float targetY = this.transform.localPosition.y + yMove;
 		// Vertical movement is held between 4 and 5.2 above the mouth base, which itself sits 0.9
 		// above the mouth's local y.
 		float minY = 4 + tBase;
 		if(targetY < minY)
 		{
-			yScale = minY - this.transform.localPosition.y;
+			yMove = minY - this.transform.localPosition.y;
 		}
 		
 		float maxY = 5.2f + tBase;
 		if(targetY > maxY)
 		{
-			yScale = maxY - this.transform.localPosition.y;
+			yMove = maxY - this.transform.localPosition.y;
 		}
 
 
-        iTween.MoveBy(this.gameObject, iTween.Hash("x", xScale, "y", yScale, "time", moveTime, "easeType", "easeOutCubic",
+        iTween.MoveBy(this.gameObject, iTween.Hash("x", xMove, "y", yMove, "time", moveTime, "easeType", "easeOutCubic",
          "loopType", "none", "oncomplete", "ContineMove", "oncompletetarget", this.gameObject));
      }
 

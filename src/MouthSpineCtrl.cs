@@ -145,12 +145,12 @@ public class MouthSpineCtrl : MonoBehaviour {
 			int nextIndex = nowToothIndex + 1;
 			if(nextIndex < 4)
 			{
-				int tilThStep = teethStep[nextIndex];
-				if(tilThStep == 4)
+				int toothSteps = teethStep[nextIndex];
+				if(toothSteps == 4)
 				{
 					nextStepIndex += 1;
 				}
-				else if(tilThStep == 3)
+				else if(toothSteps == 3)
 				{
 					if(nextStepIndex == 0)
 					{
@@ -161,11 +161,11 @@ public class MouthSpineCtrl : MonoBehaviour {
 						nextStepIndex += 1;
 					}
 				}
-				else if(tilThStep == 2)
+				else if(toothSteps == 2)
 				{
 					nextStepIndex += 2;
 				}
-				else if(tilThStep == 1)
+				else if(toothSteps == 1)
 				{
 					nextStepIndex = 4;
 				}
@@ -173,12 +173,12 @@ public class MouthSpineCtrl : MonoBehaviour {
 		}
 		else
 		{
-			int tilThStep = teethStep[nowToothIndex];
-			if(tilThStep == 4)
+			int toothSteps = teethStep[nowToothIndex];
+			if(toothSteps == 4)
 			{
 				stepIndex += 1;
 			}
-			else if(tilThStep == 3)
+			else if(toothSteps == 3)
 			{
 				// A three-step tooth skips its first event and starts at step 2, so it finishes
 				// after three calls.
@@ -191,11 +191,11 @@ public class MouthSpineCtrl : MonoBehaviour {
 					stepIndex += 1;
 				}
 			}
-			else if(tilThStep == 2)
+			else if(toothSteps == 2)
 			{
 				stepIndex += 2;
 			}
-			else if(tilThStep == 1)
+			else if(toothSteps == 1)
 			{
 				// A one-step tooth jumps straight to its final event.
 				stepIndex = 4;
